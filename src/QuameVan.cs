@@ -343,10 +343,18 @@ namespace NinjaTrader.NinjaScript.Indicators.OBVIVAN
 					nTmpMargin = ChartControl.Properties.BarMarginRight;
 					if (bAdjustBarMargins)
 					ChartControl.Properties.BarMarginRight		= (ChartControl.BarWidth *(nIchimokuCloudDisplacement + 2 )* 2).ConvertToHorizontalPixels(ChartControl.PresentationSource);
+					// A left click picks the time for the Ctrl+L time lines, and the key press draws them.
+					ChartControl.MouseLeftButtonDown	+= MouseClicked;
+					ChartControl.KeyDown				+= mouseMoveEvent;
 				}
 			}
 			else if (State == State.Terminated)
 			{
+				if (ChartControl != null)
+				{
+					ChartControl.MouseLeftButtonDown	-= MouseClicked;
+					ChartControl.KeyDown				-= mouseMoveEvent;
+				}
 				// A saved margin of 0 means none was captured, so nothing is restored.
 				if (ChartControl != null && nTmpMargin != 0)
 					ChartControl.Properties.BarMarginRight	= nTmpMargin;
@@ -1207,6 +1215,8 @@ namespace NinjaTrader.NinjaScript.Indicators.OBVIVAN
 		protected override void OnRender(ChartControl chartControl, ChartScale chartScale)
 		{
 			base.OnRender(chartControl, chartScale);
+			// MouseClicked turns a click into a price through this scale.
+			this.chartScale = chartScale;
 			
 			if (bDisplayTrendCloud)
 			{
