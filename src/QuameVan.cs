@@ -419,11 +419,12 @@ namespace NinjaTrader.NinjaScript.Indicators.OBVIVAN
 							return;
 					}
 					
-					// These values from 25 bars back line up with the cloud as displaced, for the
-					// status panel.
-					dClosePriceValueOnRender		= Close[25];
-					dSenkouSpanAValueOnRender	= SenkouSpanA[25];
-					dSenkouSpanBValueOnRender	= SenkouSpanB[25];
+					// For the status panel: the cloud values from nIchimokuCloudDisplacement bars back
+					// are the cloud drawn at the current bar, and the close from nIchimokuMediumPeriod
+					// bars back is the price where the Chikou span is drawn.
+					dClosePriceValueOnRender		= Close[nIchimokuMediumPeriod];
+					dSenkouSpanAValueOnRender	= SenkouSpanA[nIchimokuCloudDisplacement];
+					dSenkouSpanBValueOnRender	= SenkouSpanB[nIchimokuCloudDisplacement];
 
 					dSenkouSpanAZEROValueOnRender	= SenkouSpanA[0];
 					dSenkouSpanBZEROValueOnRender	= SenkouSpanB[0];				
@@ -615,14 +616,14 @@ namespace NinjaTrader.NinjaScript.Indicators.OBVIVAN
 						{
 							Draw.Rectangle(this, "TRect5061" + nRetraceCount5061.ToString(), false, tStartTime5061, dLastPrice618, Time[0], dLastPrice50, eRetraceUpBoxColor, eRetraceUpBoxColor, nRetraceBoxOpacity);
 							nRetraceCount5061++;
-							Draw.Rectangle(this, "TRect5061" + nRetraceCount5061.ToString(), false, Time[0], Close[0] + (dHighPrice - Close[0]) * d618, Time[0].AddHours(12), Close[0] + (dHighPrice - Close[0]) * d50, eRetraceUpBoxColor, eRetraceUpBoxColor, nRetraceBoxOpacity);	
+							Draw.Rectangle(this, "TRect5061" + nRetraceCount5061.ToString(), false, Time[0], Close[0] + (dHighPrice - Close[0]) * d618, Time[0].AddHours(12), Close[0] + (dHighPrice - Close[0]) * d50, eRetraceDownBoxColor, eRetraceDownBoxColor, nRetraceBoxOpacity);	
 							tStartTime5061 = Time[0];
 							dLastPrice50 = Close[0] + (dHighPrice - Close[0]) * d50;
 							dLastPrice618 = Close[0] + (dHighPrice - Close[0]) * d618;
 							if (bDisplayPrices)
 							{
-								Draw.Text(this, "RPrice50", false, Instrument.MasterInstrument.RoundToTickSize(Close[0] + (dHighPrice - Close[0]) * d50).ToString() , Time[0], Instrument.MasterInstrument.RoundToTickSize(Close[0] + (dHighPrice - Close[0]) * d50) + 1 * TickSize, 0, eRetraceUpBoxColor, myFont, TextAlignment.Left, Brushes.Transparent, Brushes.Transparent, 0);
-								Draw.Text(this, "RPrice61", false, Instrument.MasterInstrument.RoundToTickSize(Close[0] + (dHighPrice - Close[0]) * d618).ToString() , Time[0], Instrument.MasterInstrument.RoundToTickSize(Close[0] + (dHighPrice - Close[0]) * d618) + 1 * TickSize, 0, eRetraceUpBoxColor, myFont, TextAlignment.Left, Brushes.Transparent, Brushes.Transparent, 0);
+								Draw.Text(this, "RPrice50", false, Instrument.MasterInstrument.RoundToTickSize(Close[0] + (dHighPrice - Close[0]) * d50).ToString() , Time[0], Instrument.MasterInstrument.RoundToTickSize(Close[0] + (dHighPrice - Close[0]) * d50) + 1 * TickSize, 0, eRetraceDownBoxColor, myFont, TextAlignment.Left, Brushes.Transparent, Brushes.Transparent, 0);
+								Draw.Text(this, "RPrice61", false, Instrument.MasterInstrument.RoundToTickSize(Close[0] + (dHighPrice - Close[0]) * d618).ToString() , Time[0], Instrument.MasterInstrument.RoundToTickSize(Close[0] + (dHighPrice - Close[0]) * d618) + 1 * TickSize, 0, eRetraceDownBoxColor, myFont, TextAlignment.Left, Brushes.Transparent, Brushes.Transparent, 0);
 							}
 						}
 					}
@@ -657,14 +658,14 @@ namespace NinjaTrader.NinjaScript.Indicators.OBVIVAN
 						{
 							Draw.Rectangle(this, "TRect5061" + nRetraceCount5061.ToString(), false, tStartTime5061, dLastPrice618, Time[0], dLastPrice50, eRetraceDownBoxColor, eRetraceDownBoxColor, nRetraceBoxOpacity);
 							nRetraceCount5061++;
-							Draw.Rectangle(this, "TRect5061" + nRetraceCount5061.ToString(), false, Time[0], Close[0] - (Close[0] - dLowPrice) * d618, Time[0].AddHours(12), Close[0] - (Close[0] - dLowPrice) * d50, eRetraceDownBoxColor, eRetraceDownBoxColor, nRetraceBoxOpacity);	
+							Draw.Rectangle(this, "TRect5061" + nRetraceCount5061.ToString(), false, Time[0], Close[0] - (Close[0] - dLowPrice) * d618, Time[0].AddHours(12), Close[0] - (Close[0] - dLowPrice) * d50, eRetraceUpBoxColor, eRetraceUpBoxColor, nRetraceBoxOpacity);	
 							tStartTime5061 = Time[0];
 							dLastPrice50 = Close[0] - (Close[0] - dLowPrice) * d50;
 							dLastPrice618 = Close[0] - (Close[0] - dLowPrice) * d618;
 							if (bDisplayPrices)
 							{
-								Draw.Text(this, "RPrice50", false, Instrument.MasterInstrument.RoundToTickSize(Close[0] - (Close[0] - dLowPrice) * d50).ToString() , Time[0], Instrument.MasterInstrument.RoundToTickSize(Close[0] - (Close[0] - dLowPrice) * d50) - 1 * TickSize, 0, eRetraceDownBoxColor, myFont, TextAlignment.Left, Brushes.Transparent, Brushes.Transparent, 0);
-								Draw.Text(this, "RPrice61", false, Instrument.MasterInstrument.RoundToTickSize(Close[0] - (Close[0] - dLowPrice) * d618).ToString() , Time[0], Instrument.MasterInstrument.RoundToTickSize(Close[0] - (Close[0] - dLowPrice) * d618) - 1 * TickSize, 0, eRetraceDownBoxColor, myFont, TextAlignment.Left, Brushes.Transparent, Brushes.Transparent, 0);
+								Draw.Text(this, "RPrice50", false, Instrument.MasterInstrument.RoundToTickSize(Close[0] - (Close[0] - dLowPrice) * d50).ToString() , Time[0], Instrument.MasterInstrument.RoundToTickSize(Close[0] - (Close[0] - dLowPrice) * d50) - 1 * TickSize, 0, eRetraceUpBoxColor, myFont, TextAlignment.Left, Brushes.Transparent, Brushes.Transparent, 0);
+								Draw.Text(this, "RPrice61", false, Instrument.MasterInstrument.RoundToTickSize(Close[0] - (Close[0] - dLowPrice) * d618).ToString() , Time[0], Instrument.MasterInstrument.RoundToTickSize(Close[0] - (Close[0] - dLowPrice) * d618) - 1 * TickSize, 0, eRetraceUpBoxColor, myFont, TextAlignment.Left, Brushes.Transparent, Brushes.Transparent, 0);
 							}
 						}
 					}
@@ -950,7 +951,7 @@ namespace NinjaTrader.NinjaScript.Indicators.OBVIVAN
 			{
 				// low pivot
 				LowerFractal[period]	= Low[period] - 1 *TickSize;
-				Draw.Line(this, CurrentBar.ToString() + period.ToString(), false, period, Low[period] - 1 *TickSize, 0, Low[period] - 1 *TickSize, Brushes.White, DashStyleHelper.Dash, nFractalLineWidth); 
+				Draw.Line(this, "LowerFractal" + CurrentBar.ToString() + period.ToString(), false, period, Low[period] - 1 *TickSize, 0, Low[period] - 1 *TickSize, Brushes.White, DashStyleHelper.Dash, nFractalLineWidth); 
 				if (nFractalDownCount == 0)
 				{
 					PlaySound(FractalDownSound);
@@ -1049,9 +1050,9 @@ namespace NinjaTrader.NinjaScript.Indicators.OBVIVAN
 		{
 			if (IsFirstTickOfBar && BarsInProgress == 0)
 			{
-				// The totals restart at each session, so the average covers the current session
-				// only.
-				if (Bars.IsFirstBarOfSession)
+				// The totals restart with the finished bar that opened the session, so the average
+				// covers the current session only.
+				if (Bars.IsFirstBarOfSessionByIndex(CurrentBar - 1))
     			{
       				iCumVolume = VOL()[1];
      	 			iCumTypicalVolume = VOL()[1] * ((High[1] + Low[1] + Close[1]) / 3);
@@ -1141,7 +1142,8 @@ namespace NinjaTrader.NinjaScript.Indicators.OBVIVAN
 						PlotBrushes[8][0] = pLeapLineDownTrendColor;
 				}
 			}
-			else
+			// Every update checks the alert, the first tick of a bar too, so it also plays with
+			// Calculate.OnBarClose.
 			{
 				// The alert fires when the close is within nTicksAway ticks of the MainLine.
 				// Example: a tick size of 0.25 and a gap of 2.5 make 10 ticks, which is less than
@@ -1235,8 +1237,8 @@ namespace NinjaTrader.NinjaScript.Indicators.OBVIVAN
 				FillTrendBox(new SharpDX.RectangleF(80, 40, 40, 40), strLeapBrush);
 				
 				string strCloudBrush = "pNeutralBrush";
-				// This compares the close against the cloud values taken 25 bars back, which is
-				// the cloud as it was plotted at the current bar.
+				// This compares the close against the cloud values taken the displacement back,
+				// which is the cloud as it was plotted at the current bar.
 				if (dSenkouSpanAValueOnRender > dSenkouSpanBValueOnRender && dClosePriceOnRender > dSenkouSpanAValueOnRender)
 					strCloudBrush = "pBullBrush";
 				else if (dSenkouSpanAValueOnRender < dSenkouSpanBValueOnRender && dClosePriceOnRender < dSenkouSpanAValueOnRender)

@@ -98,11 +98,11 @@ namespace NinjaTrader.Data
 		}
 
 		/// <summary>
-		/// Whether the last bar opens its session.
+		/// Whether the bar at the index opens its session.
 		/// </summary>
-		public bool IsFirstBarOfSession
+		public bool IsFirstBarOfSessionByIndex(int barIndex)
 		{
-			get { return bars[bars.Count - 1].IsFirstBarOfSession; }
+			return bars[barIndex].IsFirstBarOfSession;
 		}
 
 		public void Add(Bar bar)
