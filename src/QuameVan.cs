@@ -134,7 +134,7 @@ namespace NinjaTrader.NinjaScript.Indicators.OBVIVAN
 		private DateTime 		convertedTime;
 		private int 			nChartTimeFrameInMinutes = 1;
 		private Point 			clickPoint = new Point();
-		private int				nCount;
+		private int				nTimeLineDrawCount;
 		
 			private bool		bDisplayTenkanSen = true;
 			private Brush 		pTenkanSenLineColor = Brushes.LawnGreen;
@@ -345,7 +345,7 @@ namespace NinjaTrader.NinjaScript.Indicators.OBVIVAN
 					ChartControl.Properties.BarMarginRight		= (ChartControl.BarWidth *(nIchimokuCloudDisplacement + 2 )* 2).ConvertToHorizontalPixels(ChartControl.PresentationSource);
 					// A left click picks the time for the Ctrl+L time lines, and the key press draws them.
 					ChartControl.MouseLeftButtonDown	+= MouseClicked;
-					ChartControl.KeyDown				+= mouseMoveEvent;
+					ChartControl.KeyDown				+= KeyPressed;
 				}
 			}
 			else if (State == State.Terminated)
@@ -353,7 +353,7 @@ namespace NinjaTrader.NinjaScript.Indicators.OBVIVAN
 				if (ChartControl != null)
 				{
 					ChartControl.MouseLeftButtonDown	-= MouseClicked;
-					ChartControl.KeyDown				-= mouseMoveEvent;
+					ChartControl.KeyDown				-= KeyPressed;
 				}
 				// A saved margin of 0 means none was captured, so nothing is restored.
 				if (ChartControl != null && nTmpMargin != 0)
@@ -1163,8 +1163,8 @@ namespace NinjaTrader.NinjaScript.Indicators.OBVIVAN
 		
 		/// <summary>
 		/// Stores the price and time under the last left click. The click is converted to device
-		/// pixels because the chart scale and slot lookups work in pixels. nCount is reset so that
-		/// the next Ctrl+L draws the time lines once.
+		/// pixels because the chart scale and slot lookups work in pixels. nTimeLineDrawCount is
+		/// reset so that the next Ctrl+L draws the time lines once.
 		/// </summary>
 		protected void MouseClicked(object sender, System.Windows.Input.MouseButtonEventArgs e)
 		{
@@ -1172,22 +1172,21 @@ namespace NinjaTrader.NinjaScript.Indicators.OBVIVAN
 			clickPoint.Y = e.GetPosition(ChartControl).Y.ConvertToVerticalPixels(ChartControl.PresentationSource);
 			convertedPrice = Instrument.MasterInstrument.RoundToTickSize(chartScale.GetValueByY((float)clickPoint.Y));
 			convertedTime = ChartControl.GetTimeBySlotIndex((int)ChartControl.GetSlotIndexByX((int)clickPoint.X));
-			nCount = 0;
+			nTimeLineDrawCount = 0;
 		}
 		
 		/// <summary>
 		/// When Ctrl+L is pressed, draws a fixed set of vertical lines at multiples of the chart
-		/// bar length after the clicked time. nCount stops repeated key events from drawing them
-		/// again until the next click.
+		/// bar length after the clicked time. nTimeLineDrawCount stops repeated key events from
+		/// drawing them again until the next click.
 		/// </summary>
-		private void mouseMoveEvent(object sender, System.Windows.Input.KeyEventArgs e)
+		private void KeyPressed(object sender, System.Windows.Input.KeyEventArgs e)
 		{
 			if (System.Windows.Input.Keyboard.IsKeyDown(System.Windows.Input.Key.LeftCtrl) || System.Windows.Input.Keyboard.IsKeyDown(System.Windows.Input.Key.RightCtrl))
 			{
-				if (System.Windows.Input.Keyboard.IsKeyDown(System.Windows.Input.Key.L) && nCount == 0)
+				if (System.Windows.Input.Keyboard.IsKeyDown(System.Windows.Input.Key.L) && nTimeLineDrawCount == 0)
 				{
-					nCount++;
-					int iPosition = CurrentBar - Bars.GetBar(convertedTime);
+					nTimeLineDrawCount++;
 					Draw.VerticalLine(this, "Vert", convertedTime, Brushes.Orange);
 					// Each offset is a count of bars, turned into minutes by the bar length. On a
 					// 5 minute chart, 9 becomes 45 minutes after the click.

@@ -109,15 +109,6 @@ namespace NinjaTrader.Data
 		{
 			bars.Add(bar);
 		}
-
-		/// <summary>
-		/// The index of the first bar at or after the time; the last bar when the time is later than all of them.
-		/// </summary>
-		public int GetBar(DateTime time)
-		{
-			int nIndex = bars.FindIndex(bar => bar.Time >= time);
-			return nIndex < 0 ? bars.Count - 1 : nIndex;
-		}
 	}
 
 	/// <summary>
