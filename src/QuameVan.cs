@@ -829,8 +829,8 @@ namespace NinjaTrader.NinjaScript.Indicators.OBVIVAN
 					// The box spans the 38.2% to 61.8% retracement between the last down and up
 					// fractals. Example: up 110 and down 100 give a top of 106.18 and a bottom of
 					// 103.82.
-					double dTopOfBox = dFractalUp - ((dFractalUp - dFractalDown) * 0.382);
-					double dBottomOfBox = dFractalUp - ((dFractalUp - dFractalDown) * 0.618);
+					double dTopOfBox = dFractalUp - ((dFractalUp - dFractalDown) * d382);
+					double dBottomOfBox = dFractalUp - ((dFractalUp - dFractalDown) * d618);
 				
 					Draw.Rectangle(this, "BuyOpportunity" + CurrentBar.ToString(), false, Time[0], dTopOfBox, Time[5], dBottomOfBox, pFractalFibUpColor, pFractalFibUpColor, nRectangleOpacity);
 					bRectangleDrawn = true;
@@ -965,8 +965,8 @@ namespace NinjaTrader.NinjaScript.Indicators.OBVIVAN
 				// fractal newer than the last up fractal.
 				if(bCrossedDown && !bRectangleDrawn && SWilliamsNumber[0] < - 70 && nFractalUpCurrentBar < nFractalDownCurrentBar && bDisplayFibRectangle == true)
 				{
-					double dTopOfBox = dFractalUp - ((dFractalUp - dFractalDown) * 0.382);
-					double dBottomOfBox = dFractalUp - ((dFractalUp - dFractalDown) * 0.618);
+					double dTopOfBox = dFractalUp - ((dFractalUp - dFractalDown) * d382);
+					double dBottomOfBox = dFractalUp - ((dFractalUp - dFractalDown) * d618);
 				
 					Draw.Rectangle(this, "SellOpportunity" + CurrentBar.ToString(), false, Time[0], dTopOfBox, Time[5], dBottomOfBox, pFractalFibDownColor, pFractalFibDownColor, nRectangleOpacity);
 					bRectangleDrawn = true;
