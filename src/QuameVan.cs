@@ -434,7 +434,7 @@ namespace NinjaTrader.NinjaScript.Indicators.OBVIVAN
 					
 					// The flags switch only on the first bar of each new Tenkan/Kijun order. That
 					// is the only time a Fibonacci box is allowed again.
-					if (TenkanSen[0] > KijunSen[0] && !bCrossedUp == true)
+					if (TenkanSen[0] > KijunSen[0] && !bCrossedUp)
 					{
 						bCrossedUp = true;
 						bCrossedDown = false;
@@ -442,7 +442,7 @@ namespace NinjaTrader.NinjaScript.Indicators.OBVIVAN
 					}
 
 
-					if (TenkanSen[0] < KijunSen[0] && !bCrossedDown == true)
+					if (TenkanSen[0] < KijunSen[0] && !bCrossedDown)
 					{
 						bCrossedUp = false;
 						bCrossedDown = true;
@@ -842,7 +842,7 @@ namespace NinjaTrader.NinjaScript.Indicators.OBVIVAN
 					if (bShowText)
 							Draw.Text(this, "High" + nHighCount, true, Instrument.MasterInstrument.RoundToTickSize(High[ period]).ToString(), period, High[ period], 20, color, fTextFont, TextAlignment.Center, Brushes.Transparent, Brushes.Transparent, 0);
 					if (bShowRays)									
-						Draw.Ray(this, "Highray" + nHighCount, false, ((CurrentBar - ndLastHighBar)), dLastHigh, period, High[period], color, DashStyleHelper.DashDot, nLineWidth);	
+						Draw.Ray(this, "Highray" + nHighCount, false, CurrentBar - ndLastHighBar, dLastHigh, period, High[period], color, DashStyleHelper.DashDot, nLineWidth);	
 			    	nHighCount++;
 					// The tags cycle from 1 to nHistory, so the oldest label is overwritten. With
 					// a history of 3 the tags are High1, High2 and High3.
@@ -977,7 +977,7 @@ namespace NinjaTrader.NinjaScript.Indicators.OBVIVAN
 					if (bShowText)
 							Draw.Text(this, "Low" + lowcount, true, Instrument.MasterInstrument.RoundToTickSize(Low[ period]).ToString(), period, Low[ period], -20, color, fTextFont, TextAlignment.Center, Brushes.Transparent, Brushes.Transparent, 0);
 					if (bShowRays)									
-						Draw.Ray(this, "lowray" + lowcount, false, ((CurrentBar - ndLastLowBar)), dLastLow, period, Low[period], color, DashStyleHelper.DashDot, nLineWidth);	
+						Draw.Ray(this, "lowray" + lowcount, false, CurrentBar - ndLastLowBar, dLastLow, period, Low[period], color, DashStyleHelper.DashDot, nLineWidth);	
 			    	lowcount++;
 					if (lowcount == nHistory + 1)
 						lowcount = 1;
@@ -1412,10 +1412,10 @@ namespace NinjaTrader.NinjaScript.Indicators.OBVIVAN
 		            // 26.
 		            int x = ChartControl.GetXByBarIndex(ChartBars, (barIndex + displacement));
 		            float y = chartScale.GetYByValue(firstSeries.GetValueAt(barIndex));
-		            float yDashed = (float)chartScale.GetYByValue(secondSeries.GetValueAt(barIndex));
+		            float ySecond = chartScale.GetYByValue(secondSeries.GetValueAt(barIndex));
 
-		            currentSharpDXFigurePoints.Add(new Vector2(x, (float)y));
-		            currentLowerPoints.Add(new Vector2(x, (float)yDashed));
+		            currentSharpDXFigurePoints.Add(new Vector2(x, y));
+		            currentLowerPoints.Add(new Vector2(x, ySecond));
 	         	}
 			}
 			
