@@ -40,7 +40,7 @@ namespace NinjaTrader.NinjaScript.Indicators.OBVIVAN
 			private int			nMarkerSize = 10;
 			private int			nOffset = 2;
 			private int			nHighCount = 1;
-			private int			lowcount = 1;
+			private int			nLowCount = 1;
 			private int 		nHistory = 3;
 			private Brush		pUpIchimokuCloudColor = Brushes.Green;
 			private Brush		pDownIchimokuCloudColor = Brushes.Red;
@@ -712,55 +712,55 @@ namespace NinjaTrader.NinjaScript.Indicators.OBVIVAN
 		/// </summary>
 		private void isHighPivot(int period,Brush color )
 		{
-				int dperiod		= 0;
+				int nBarOffset		= 0;
 				int nCount	= 0;
 			
 		if (High[period] == High[period+1] && High[period] == High[period+2] && High[period] == High[period+3])
 			{
-				for(dperiod=1;dperiod<=period;dperiod++)
+				for(nBarOffset=1;nBarOffset<=period;nBarOffset++)
 				{
-					if (((dperiod == period) && (High[period+3] > High[period+3 +dperiod] ))
-						|| ((dperiod != period) && (High[period+3] > High[period+3 +dperiod] )))
+					if (((nBarOffset == period) && (High[period+3] > High[period+3 +nBarOffset] ))
+						|| ((nBarOffset != period) && (High[period+3] > High[period+3 +nBarOffset] )))
 				        nCount++;
-					if (((dperiod == period) && (High[period] > High[period-dperiod] ))
-						|| ((dperiod != period) && (High[period] > High[period-dperiod] )))
+					if (((nBarOffset == period) && (High[period] > High[period-nBarOffset] ))
+						|| ((nBarOffset != period) && (High[period] > High[period-nBarOffset] )))
 						nCount++;
 				}				
 			}
 			else if (High[period] == High[period+1] && High[period] == High[period+2])
 			{
-				for(dperiod=1;dperiod<=period;dperiod++)
+				for(nBarOffset=1;nBarOffset<=period;nBarOffset++)
 				{
-					if (((dperiod == period) && (High[period+2] > High[period+2 +dperiod] ))
-						|| ((dperiod != period) && (High[period+2] > High[period+2 +dperiod] )))
+					if (((nBarOffset == period) && (High[period+2] > High[period+2 +nBarOffset] ))
+						|| ((nBarOffset != period) && (High[period+2] > High[period+2 +nBarOffset] )))
 				        nCount++;
-					if (((dperiod == period) && (High[period] > High[period-dperiod] ))
-						|| ((dperiod != period) && (High[period] > High[period-dperiod] )))
+					if (((nBarOffset == period) && (High[period] > High[period-nBarOffset] ))
+						|| ((nBarOffset != period) && (High[period] > High[period-nBarOffset] )))
 						nCount++;
 				}				
 			}
 			else if (High[period] == High[period+1])
 			{
-				for(dperiod=1;dperiod<=period;dperiod++)
+				for(nBarOffset=1;nBarOffset<=period;nBarOffset++)
 				{
-					if (((dperiod == period) && (High[period+1] > High[period+1 +dperiod] ))
-						|| ((dperiod != period) && (High[period+1] > High[period+1 +dperiod] )))
+					if (((nBarOffset == period) && (High[period+1] > High[period+1 +nBarOffset] ))
+						|| ((nBarOffset != period) && (High[period+1] > High[period+1 +nBarOffset] )))
 				        nCount++;
-					if (((dperiod == period) && (High[period] > High[period-dperiod] ))
-						|| ((dperiod != period) && (High[period] > High[period-dperiod] )))
+					if (((nBarOffset == period) && (High[period] > High[period-nBarOffset] ))
+						|| ((nBarOffset != period) && (High[period] > High[period-nBarOffset] )))
 						nCount++;
 				}				
 			}
 			
 			else 
 			{
-				for(dperiod=1;dperiod<=period;dperiod++)
+				for(nBarOffset=1;nBarOffset<=period;nBarOffset++)
 				{
-					if (((dperiod == period) && (High[period] > High[period+dperiod] ))
-						|| ((dperiod != period) && (High[period] > High[period+dperiod] )))
+					if (((nBarOffset == period) && (High[period] > High[period+nBarOffset] ))
+						|| ((nBarOffset != period) && (High[period] > High[period+nBarOffset] )))
 				        nCount++;
-					if (((dperiod == period) && (High[period] > High[period-dperiod] ))
-						|| ((dperiod != period) && (High[period] > High[period-dperiod] )))
+					if (((nBarOffset == period) && (High[period] > High[period-nBarOffset] ))
+						|| ((nBarOffset != period) && (High[period] > High[period-nBarOffset] )))
 						nCount++;
 				}				
 			}
@@ -773,13 +773,13 @@ namespace NinjaTrader.NinjaScript.Indicators.OBVIVAN
 			
 				if (High[period] >= High[period+1] &&  High[period] >= High[period+2] && High[period] == High[period+3])
 				{
-					for(dperiod=1;dperiod<=period;dperiod++)
+					for(nBarOffset=1;nBarOffset<=period;nBarOffset++)
 					{
-						if (((dperiod == period) && (High[period+3] > High[period+3+dperiod] ))
-							|| ((dperiod != period) && (High[period+3] > High[period+3 +dperiod])))
+						if (((nBarOffset == period) && (High[period+3] > High[period+3+nBarOffset] ))
+							|| ((nBarOffset != period) && (High[period+3] > High[period+3 +nBarOffset])))
 					        nCount++;
-						if (((dperiod == period) && (High[period] > High[period-dperiod] ))
-							|| ((dperiod != period) && (High[period] > High[period-dperiod] )))
+						if (((nBarOffset == period) && (High[period] > High[period-nBarOffset] ))
+							|| ((nBarOffset != period) && (High[period] > High[period-nBarOffset] )))
 							nCount++;
 					}				
 				}
@@ -792,14 +792,14 @@ namespace NinjaTrader.NinjaScript.Indicators.OBVIVAN
 			
 				if (High[period] >= High[period+1] &&   High[period] == High[period+2])
 				{
-					for(dperiod=1;dperiod<=period;dperiod++)
+					for(nBarOffset=1;nBarOffset<=period;nBarOffset++)
 					{
 						
-						if (((dperiod == period) && (High[period+2] > High[period+2 +dperiod] ))
-							|| ((dperiod != period) && (High[period+2] > High[period+2 +dperiod] )))
+						if (((nBarOffset == period) && (High[period+2] > High[period+2 +nBarOffset] ))
+							|| ((nBarOffset != period) && (High[period+2] > High[period+2 +nBarOffset] )))
 					        nCount++;
-						if (((dperiod == period) && (High[period] > High[period-dperiod] ))
-							|| ((dperiod != period) && (High[period] > High[period-dperiod] )))
+						if (((nBarOffset == period) && (High[period] > High[period-nBarOffset] ))
+							|| ((nBarOffset != period) && (High[period] > High[period-nBarOffset] )))
 							nCount++;
 					}				
 				}
@@ -862,54 +862,54 @@ namespace NinjaTrader.NinjaScript.Indicators.OBVIVAN
 		/// </summary>
 		private void isLowPivot(int period,Brush color  )
 		{
-			int dperiod		= 0;
+			int nBarOffset		= 0;
 			int nCount	= 0;
 			
 		if (Low[period] == Low[period+1] && Low[period] == Low[period+2] && Low[period] == Low[period+3])
 			{
-				for(dperiod=1;dperiod<=period;dperiod++)
+				for(nBarOffset=1;nBarOffset<=period;nBarOffset++)
 				{
-					if (((dperiod == period) && (Low[period+3] < Low[period+3 +dperiod] ))
-						|| ((dperiod != period) && (Low[period+3] < Low[period+3 +dperiod] )))
+					if (((nBarOffset == period) && (Low[period+3] < Low[period+3 +nBarOffset] ))
+						|| ((nBarOffset != period) && (Low[period+3] < Low[period+3 +nBarOffset] )))
 				        nCount++;
-					if (((dperiod == period) && (Low[period] < Low[period-dperiod] ))
-						|| ((dperiod != period) && (Low[period] < Low[period-dperiod] )))
+					if (((nBarOffset == period) && (Low[period] < Low[period-nBarOffset] ))
+						|| ((nBarOffset != period) && (Low[period] < Low[period-nBarOffset] )))
 						nCount++;
 				}				
 			}
 			else if (Low[period] == Low[period+1] && Low[period] == Low[period+2])
 			{
-				for(dperiod=1;dperiod<=period;dperiod++)
+				for(nBarOffset=1;nBarOffset<=period;nBarOffset++)
 				{
-					if (((dperiod == period) && (Low[period+2] < Low[period+2 +dperiod] ))
-						|| ((dperiod != period) && (Low[period+2] < Low[period+2 +dperiod] )))
+					if (((nBarOffset == period) && (Low[period+2] < Low[period+2 +nBarOffset] ))
+						|| ((nBarOffset != period) && (Low[period+2] < Low[period+2 +nBarOffset] )))
 				        nCount++;
-					if (((dperiod == period) && (Low[period] < Low[period-dperiod] ))
-						|| ((dperiod != period) && (Low[period] < Low[period-dperiod] )))
+					if (((nBarOffset == period) && (Low[period] < Low[period-nBarOffset] ))
+						|| ((nBarOffset != period) && (Low[period] < Low[period-nBarOffset] )))
 						nCount++;
 				}				
 			}
 			else if (Low[period] == Low[period+1])
 			{
-				for(dperiod=1;dperiod<=period;dperiod++)
+				for(nBarOffset=1;nBarOffset<=period;nBarOffset++)
 				{
-					if (((dperiod == period) && (Low[period+1] < Low[period+1 +dperiod] ))
-						|| ((dperiod != period) && (Low[period+1] < Low[period+1 +dperiod] )))
+					if (((nBarOffset == period) && (Low[period+1] < Low[period+1 +nBarOffset] ))
+						|| ((nBarOffset != period) && (Low[period+1] < Low[period+1 +nBarOffset] )))
 				        nCount++;
-					if (((dperiod == period) && (Low[period] < Low[period-dperiod] ))
-						|| ((dperiod != period) && (Low[period] < Low[period-dperiod] )))
+					if (((nBarOffset == period) && (Low[period] < Low[period-nBarOffset] ))
+						|| ((nBarOffset != period) && (Low[period] < Low[period-nBarOffset] )))
 						nCount++;
 				}				
 			}
 			else 
 			{
-				for(dperiod=1;dperiod<=period;dperiod++)
+				for(nBarOffset=1;nBarOffset<=period;nBarOffset++)
 				{
-					if (((dperiod == period) && (Low[period] < Low[period+dperiod] ))
-						|| ((dperiod != period) && (Low[period] < Low[period+dperiod] )))
+					if (((nBarOffset == period) && (Low[period] < Low[period+nBarOffset] ))
+						|| ((nBarOffset != period) && (Low[period] < Low[period+nBarOffset] )))
 				        nCount++;
-					if (((dperiod == period) && (Low[period] < Low[period-dperiod] ))
-						|| ((dperiod != period) && (Low[period] < Low[period-dperiod] )))
+					if (((nBarOffset == period) && (Low[period] < Low[period-nBarOffset] ))
+						|| ((nBarOffset != period) && (Low[period] < Low[period-nBarOffset] )))
 						nCount++;
 				}				
 			}
@@ -919,13 +919,13 @@ namespace NinjaTrader.NinjaScript.Indicators.OBVIVAN
 				nCount = 0;
 				if (Low[period] <= Low[period+1] &&  Low[period] <= Low[period+2] && Low[period] == Low[period+3])
 				{
-					for(dperiod=1;dperiod<=period;dperiod++)
+					for(nBarOffset=1;nBarOffset<=period;nBarOffset++)
 					{
-						if (((dperiod == period) && (Low[period+3] < Low[period+3 +dperiod] ))
-							|| ((dperiod != period) && (Low[period+3] < Low[period+3 +dperiod] )))
+						if (((nBarOffset == period) && (Low[period+3] < Low[period+3 +nBarOffset] ))
+							|| ((nBarOffset != period) && (Low[period+3] < Low[period+3 +nBarOffset] )))
 					        nCount++;
-						if (((dperiod == period) && (Low[period] < Low[period-dperiod] ))
-							|| ((dperiod != period) && (Low[period] < Low[period-dperiod] )))
+						if (((nBarOffset == period) && (Low[period] < Low[period-nBarOffset] ))
+							|| ((nBarOffset != period) && (Low[period] < Low[period-nBarOffset] )))
 							nCount++;
 					}				
 				}
@@ -935,14 +935,14 @@ namespace NinjaTrader.NinjaScript.Indicators.OBVIVAN
 				nCount = 0;
 				if (Low[period] <= Low[period+1] &&  Low[period] == Low[period+2])
 				{
-					for(dperiod=1;dperiod<=period;dperiod++)
+					for(nBarOffset=1;nBarOffset<=period;nBarOffset++)
 					{
 						
-						if (((dperiod == period) && (Low[period+2] < Low[period+2 +dperiod] ))
-							|| ((dperiod != period) && (Low[period+2] < Low[period+2 +dperiod] )))
+						if (((nBarOffset == period) && (Low[period+2] < Low[period+2 +nBarOffset] ))
+							|| ((nBarOffset != period) && (Low[period+2] < Low[period+2 +nBarOffset] )))
 					        nCount++;
-						if (((dperiod == period) && (Low[period] < Low[period-dperiod] ))
-							|| ((dperiod != period) && (Low[period] < Low[period-dperiod] )))
+						if (((nBarOffset == period) && (Low[period] < Low[period-nBarOffset] ))
+							|| ((nBarOffset != period) && (Low[period] < Low[period-nBarOffset] )))
 							nCount++;
 					}				
 				}
@@ -975,12 +975,12 @@ namespace NinjaTrader.NinjaScript.Indicators.OBVIVAN
 				{
 
 					if (bShowText)
-							Draw.Text(this, "Low" + lowcount, true, Instrument.MasterInstrument.RoundToTickSize(Low[ period]).ToString(), period, Low[ period], -20, color, fTextFont, TextAlignment.Center, Brushes.Transparent, Brushes.Transparent, 0);
+							Draw.Text(this, "Low" + nLowCount, true, Instrument.MasterInstrument.RoundToTickSize(Low[ period]).ToString(), period, Low[ period], -20, color, fTextFont, TextAlignment.Center, Brushes.Transparent, Brushes.Transparent, 0);
 					if (bShowRays)									
-						Draw.Ray(this, "lowray" + lowcount, false, CurrentBar - ndLastLowBar, dLastLow, period, Low[period], color, DashStyleHelper.DashDot, nLineWidth);	
-			    	lowcount++;
-					if (lowcount == nHistory + 1)
-						lowcount = 1;
+						Draw.Ray(this, "lowray" + nLowCount, false, CurrentBar - ndLastLowBar, dLastLow, period, Low[period], color, DashStyleHelper.DashDot, nLineWidth);	
+			    	nLowCount++;
+					if (nLowCount == nHistory + 1)
+						nLowCount = 1;
 					nLowDrawBar = CurrentBar;
 				}					
 				dLastLow = Low[period];
@@ -1394,7 +1394,7 @@ namespace NinjaTrader.NinjaScript.Indicators.OBVIVAN
 		{
 			var currentSharpDXFigurePoints = new List<Vector2>();
 			var currentLowerPoints = new List<Vector2>();
-			var currentSharpDXFigurePoints2 = new List<Vector2>();
+			var currentFigurePoints = new List<Vector2>();
 
 			var sharpDxFigures = new List<SharpDXFigure>();
 			// Starts the scan this many bars before the first visible bar. Those earlier values
@@ -1421,7 +1421,7 @@ namespace NinjaTrader.NinjaScript.Indicators.OBVIVAN
 			
 			// This marks the index where the current polygon began. When the polygon is closed,
 			// the lower series is walked back from the crossing to this index.
-			int	tmpPrevusFigureIndexStart = 0;
+			int	figureStartIndex = 0;
 			bool isValueEqual = false;
 			bool isFirstPoints = true;
 			for (int i = 0; i < currentSharpDXFigurePoints.Count; i++)
@@ -1434,11 +1434,11 @@ namespace NinjaTrader.NinjaScript.Indicators.OBVIVAN
 		            if (!(currentSharpDXFigurePoints[i].Y < currentLowerPoints[i].Y) && !(currentSharpDXFigurePoints[i].Y > currentLowerPoints[i].Y))
 		            {
 						isFirstPoints = true;			
-						tmpPrevusFigureIndexStart = i;
+						figureStartIndex = i;
 					}
 					if (isFirstPoints == false)
 					{
-						currentSharpDXFigurePoints2.Add(currentSharpDXFigurePoints[i]);
+						currentFigurePoints.Add(currentSharpDXFigurePoints[i]);
 					}
 				}
 				else if(currentSharpDXFigurePoints[i].Y == currentLowerPoints[i].Y && isValueEqual == false || (currentSharpDXFigurePoints[i].Y > currentLowerPoints[i].Y && currentSharpDXFigurePoints[i - 1].Y < currentLowerPoints[i - 1].Y) || (currentLowerPoints[i].Y > currentSharpDXFigurePoints[i].Y  && currentLowerPoints[i - 1].Y < currentSharpDXFigurePoints[i - 1].Y))
@@ -1447,30 +1447,30 @@ namespace NinjaTrader.NinjaScript.Indicators.OBVIVAN
 					// On an exact touch the shared point is used. Otherwise the crossing is found
 					// between the previous point and this one, so both neighbouring polygons meet
 					// at the same point.
-					Vector2 tmpLastPoints = currentSharpDXFigurePoints[i].Y == currentLowerPoints[i].Y ? currentSharpDXFigurePoints[i] : FindIntersection(currentSharpDXFigurePoints[i - 1], currentSharpDXFigurePoints[i], currentLowerPoints[i - 1], currentLowerPoints[i]);
-					currentSharpDXFigurePoints2.Add(tmpLastPoints);
+					Vector2 crossingPoint = currentSharpDXFigurePoints[i].Y == currentLowerPoints[i].Y ? currentSharpDXFigurePoints[i] : FindIntersection(currentSharpDXFigurePoints[i - 1], currentSharpDXFigurePoints[i], currentLowerPoints[i - 1], currentLowerPoints[i]);
+					currentFigurePoints.Add(crossingPoint);
 					// The polygon is closed by walking the lower series backwards to where the
 					// figure started. This gives the outline upper edge forward, then lower edge
 					// back.
-					for(int j = i - 1;j >= tmpPrevusFigureIndexStart;--j)
-						currentSharpDXFigurePoints2.Add(currentLowerPoints[j]);
+					for(int j = i - 1;j >= figureStartIndex;--j)
+						currentFigurePoints.Add(currentLowerPoints[j]);
 
 					// The color comes from the order of the series on the bar before the crossing,
 					// which is the side this polygon actually covers.
-					SharpDXFigure figure = new SharpDXFigure(currentSharpDXFigurePoints2.ToArray(), currentSharpDXFigurePoints[i - 1].Y < currentLowerPoints[i - 1].Y ? upperColor : lowerColor);
+					SharpDXFigure figure = new SharpDXFigure(currentFigurePoints.ToArray(), currentSharpDXFigurePoints[i - 1].Y < currentLowerPoints[i - 1].Y ? upperColor : lowerColor);
 					sharpDxFigures.Add(figure);
-					currentSharpDXFigurePoints2.Clear();
+					currentFigurePoints.Clear();
 					// After a real crossing the next figure starts at the crossing point. After an
 					// exact touch isValueEqual is set instead, and the next differing point pulls
 					// in the touch point as its start.
 					if (currentSharpDXFigurePoints[i].Y != currentLowerPoints[i].Y)
 					{
-						currentSharpDXFigurePoints2.Add(currentLowerPoints[i]);
-						currentSharpDXFigurePoints2.Add(tmpLastPoints);
-						currentSharpDXFigurePoints2.Add(currentSharpDXFigurePoints[i]);
+						currentFigurePoints.Add(currentLowerPoints[i]);
+						currentFigurePoints.Add(crossingPoint);
+						currentFigurePoints.Add(currentSharpDXFigurePoints[i]);
 					}else
 				    	isValueEqual = true;
-					tmpPrevusFigureIndexStart = i;
+					figureStartIndex = i;
 				}
 				else
 				{
@@ -1478,21 +1478,21 @@ namespace NinjaTrader.NinjaScript.Indicators.OBVIVAN
 					// the final crossing is still drawn.
 					if(i == currentSharpDXFigurePoints.Count - 1)
 					{	
-						currentSharpDXFigurePoints2.Add(currentSharpDXFigurePoints[i]);
-						for(int j = i;j >= tmpPrevusFigureIndexStart;--j)
-							currentSharpDXFigurePoints2.Add(currentLowerPoints[j]);
-						SharpDXFigure figure = new SharpDXFigure(currentSharpDXFigurePoints2.ToArray(), currentSharpDXFigurePoints[i].Y < currentLowerPoints[i].Y ? upperColor : lowerColor);
+						currentFigurePoints.Add(currentSharpDXFigurePoints[i]);
+						for(int j = i;j >= figureStartIndex;--j)
+							currentFigurePoints.Add(currentLowerPoints[j]);
+						SharpDXFigure figure = new SharpDXFigure(currentFigurePoints.ToArray(), currentSharpDXFigurePoints[i].Y < currentLowerPoints[i].Y ? upperColor : lowerColor);
 						sharpDxFigures.Add(figure);
-						currentSharpDXFigurePoints2.Clear();
+						currentFigurePoints.Clear();
 						break;
 					}else if (currentSharpDXFigurePoints[i].Y != currentLowerPoints[i].Y)
 					{
 						if (isValueEqual)
 						{
-							currentSharpDXFigurePoints2.Add(currentSharpDXFigurePoints[i - 1]);
-							tmpPrevusFigureIndexStart = i - 1;
+							currentFigurePoints.Add(currentSharpDXFigurePoints[i - 1]);
+							figureStartIndex = i - 1;
 						}
-						currentSharpDXFigurePoints2.Add(currentSharpDXFigurePoints[i]);
+						currentFigurePoints.Add(currentSharpDXFigurePoints[i]);
 
 						isValueEqual = false;
 					}
