@@ -1026,12 +1026,12 @@ namespace NinjaTrader.NinjaScript.Indicators.OBVIVAN
 		{
 		try
 		{
-			foreach (var key in dxmBrushes)
+			foreach (var entry in dxmBrushes)
 			{
-				if (key.Value.DxBrush != null)
-	            	key.Value.DxBrush.Dispose();
+				if (entry.Value.DxBrush != null)
+	            	entry.Value.DxBrush.Dispose();
 				if (RenderTarget != null)
-				key.Value.DxBrush = key.Value.MediaBrush.ToDxBrush(RenderTarget);
+				entry.Value.DxBrush = entry.Value.MediaBrush.ToDxBrush(RenderTarget);
 			}
 		}
 		catch (Exception ex)
